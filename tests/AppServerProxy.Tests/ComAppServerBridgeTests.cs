@@ -1,0 +1,222 @@
+using System;
+using System.IO;
+using System.Runtime.InteropServices;
+using System.ServiceModel;
+using AppServerProxy;
+using AppServerStandIn;
+using Xunit;
+
+namespace AppServerProxy.Tests
+{
+    /// <summary>
+    /// The stand-in application server, hosted in the test process.
+    /// </summary>
+    public class ServerFixture : IDisposable
+    {
+        public const string Address = "net.tcp://localhost:8734/AppServer";
+        public const string Password = "clave";
+        public ServiceHost Host = AppServerService.Open(Address, Password);
+
+        /// <summary>
+        /// Closes the host, dropping every session, and opens it again with the password.
+        /// </summary>
+        public void Restart(string password)
+        {
+            Host.Close();
+            Host = AppServerService.Open(Address, password);
+        }
+
+        public void Dispose()
+        {
+            Host.Close();
+        }
+    }
+
+    public class ComAppServerBridgeTests : IClassFixture<ServerFixture>
+    {
+        private const string Inactividad = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
+        private readonly ServerFixture server;
+
+        public ComAppServerBridgeTests(ServerFixture server)
+        {
+            this.server = server;
+        }
+
+        private static ComAppServerBridge Connect()
+        {
+            ComAppServerBridge bridge = new ComAppServerBridge();
+            bridge.Set_Appserver("NetTcpBinding_IAppServerService", ServerFixture.Address);
+            return bridge;
+        }
+
+        private static ComAppServerBridge LogIn()
+        {
+            ComAppServerBridge bridge = Connect();
+            object dataOut;
+            string error;
+            Assert.Equal(0, bridge.ProgramLogin(new object[] { "ana", ServerFixture.Password }, out dataOut, out error));
+            return bridge;
+        }
+
+        private static object Records(ComAppServerBridge bridge, string provider, object parameters, string commandText = "SELECT")
+        {
+            int recsOut;
+            object owner = null;
+            return bridge.AS_GetRecords(provider, -1, out recsOut, 0, commandText, ref parameters, ref owner);
+        }
+
+        [Fact]
+        public void ProgramLogin_AcceptsThePasswordAndRefusesAnother()
+        {
+            ComAppServerBridge bridge = Connect();
+            object dataOut;
+            string error;
+            Assert.Equal(0, bridge.ProgramLogin(new object[] { "ana", ServerFixture.Password }, out dataOut, out error));
+            Assert.Equal(new object[] { "ana" }, dataOut);
+            Assert.Equal(1, Connect().ProgramLogin(new object[] { "ana", "otra" }, out dataOut, out error));
+            Assert.Contains("rechazado", error);
+        }
+
+        [Fact]
+        public void ProviderReads_SeeTheRecordsWrittenBefore()
+        {
+            ComAppServerBridge bridge = LogIn();
+            int errors;
+            object owner = null;
+            foreach (string delta in new[] { "a", "b", "c" })
+            { bridge.AS_ApplyUpdates("Lecturas", delta, 0, out errors, ref owner); }
+
+            int recsOut;
+            object parameters = new object[] { 1, "x" };
+            Assert.Equal("a\nb", bridge.AS_GetRecords("Lecturas", 2, out recsOut, 0, "SELECT", ref parameters, ref owner));
+            Assert.Equal(2, recsOut);
+            Assert.Equal("SELECT,1,x", owner);
+            Assert.Equal(3, bridge.AS_GetParams("Lecturas", ref owner));
+            Assert.Equal(1, bridge.AS_RowRequest("Lecturas", "b", 0, ref owner));
+            Assert.Equal("p,q", bridge.AS_DataRequest("Lecturas", new object[] { "p", "q" }));
+            Assert.Contains("Lecturas", ((string)bridge.AS_GetProviderNames()).Split(','));
+        }
+
+        [Fact]
+        public void ProviderWrites_AreSeenInALaterRead()
+        {
+            ComAppServerBridge bridge = LogIn();
+            int errors;
+            object owner = null;
+            Assert.Equal(DBNull.Value, bridge.AS_ApplyUpdates("Escrituras", "d1", 0, out errors, ref owner));
+            object parameters = "p";
+            bridge.AS_Execute("Escrituras", "UPDATE t", ref parameters, ref owner);
+            Assert.Equal("d1\nUPDATE t", Records(bridge, "Escrituras", DBNull.Value));
+        }
+
+        [Fact]
+        public void Generic_SendsTheValuesAndReturnsTheAnswer()
+        {
+            object dataOut;
+            Assert.Equal(2, LogIn().Generic(new object[] { "uno", 2 }, out dataOut));
+            Assert.Equal(new object[] { "ana", null, "uno", 2 }, dataOut);
+        }
+
+        [Fact]
+        public void BuscarFechaServidor_ReturnsTheServersDate()
+        {
+            Assert.InRange(LogIn().BuscarFechaServidor(), DateTime.Now.AddMinutes(-1), DateTime.Now.AddMinutes(1));
+        }
+
+        [Fact]
+        public void ProgramUtilities_ReachTheServer()
+        {
+            ComAppServerBridge bridge = LogIn();
+            object dataOut;
+            bridge.AsignaEmpresa(new object[] { "ACME" });
+            bridge.Generic(new object[0], out dataOut);
+            Assert.Equal("ACME", ((object[])dataOut)[1]);
+
+            bridge.ActualizarSalidas("PRG1");
+            Assert.Contains("PRG1", (string)Records(bridge, "Salidas", DBNull.Value));
+            bridge.BuscarPathProgramaArreglo(new object[] { "PRG1" }, "", "A", "ana", out dataOut);
+            Assert.Equal(new object[] { Path.Combine(Environment.CurrentDirectory, "PRG1") }, dataOut);
+            Assert.Equal(2, bridge.GenerarRMT(new object[] { "r1", "r2" }));
+            Assert.Equal("r1\nr2", Records(bridge, "RMT", DBNull.Value));
+        }
+
+        [Fact]
+        public void EjecutarSQL_RunsAStatementAndRefusesAnEmptyOne()
+        {
+            ComAppServerBridge bridge = LogIn();
+            object dataOut;
+            string error;
+            Assert.Equal(0, bridge.EjecutarSQL(new object[] { "DELETE FROM t", "p" }, out dataOut, out error));
+            Assert.Equal(new object[] { "p" }, dataOut);
+            Assert.Equal(1, bridge.EjecutarSQL(new object[] { "" }, out dataOut, out error));
+            Assert.Contains("vacía", error);
+        }
+
+        [Fact]
+        public void AfterTheChannelDrops_RetryingCallsLogInAgainAndOthersReportInactivity()
+        {
+            ComAppServerBridge retrying = LogIn();
+            ComAppServerBridge other = LogIn();
+            server.Restart(ServerFixture.Password);
+
+            Assert.Equal("", Records(retrying, "SinRegistros", DBNull.Value));
+            object dataOut;
+            COMException e = Assert.Throws<COMException>(() => other.Generic(new object[0], out dataOut));
+            Assert.StartsWith("System.", e.Message);
+            Assert.EndsWith("Exception" + Inactividad, e.Message);
+        }
+
+        [Fact]
+        public void AReplayedLoginThatTheServerRefuses_RaisesItsTextAndDoesNotRetry()
+        {
+            ComAppServerBridge bridge = LogIn();
+            server.Restart("nueva");
+            try
+            {
+                COMException e = Assert.Throws<COMException>(() => Records(bridge, "SinRegistros", DBNull.Value));
+                Assert.Contains("rechazado", e.Message);
+            }
+            finally
+            {
+                server.Restart(ServerFixture.Password);
+            }
+        }
+
+        [Fact]
+        public void AServerFault_ArrivesWithTheServersText()
+        {
+            COMException e = Assert.Throws<COMException>(() => Connect().BuscarFechaServidor());
+            Assert.Equal("Se requiere iniciar sesión antes de llamar al servidor", e.Message);
+        }
+
+        [Fact]
+        public void ACallAfterDispose_FailsAsCOMException()
+        {
+            ComAppServerBridge bridge = LogIn();
+            bridge.Dispose();
+            object dataOut;
+            Assert.Throws<COMException>(() => bridge.Generic(new object[0], out dataOut));
+        }
+
+        [Fact]
+        public void GetRecordsParams_AreWrappedAndHandedBackEmpty()
+        {
+            ComAppServerBridge bridge = LogIn();
+            int recsOut;
+            object owner = null;
+            object parameters = 5;
+            bridge.AS_GetRecords("SinRegistros", -1, out recsOut, 0, null, ref parameters, ref owner);
+            Assert.Equal(",5", owner);
+            Assert.Equal("", parameters);
+            parameters = DBNull.Value;
+            bridge.AS_GetRecords("SinRegistros", -1, out recsOut, 0, "c", ref parameters, ref owner);
+            Assert.Equal("c,", owner);
+        }
+
+        [Fact]
+        public void DataRequest_SendsDBNullAsOneEmptyValue()
+        {
+            Assert.Equal("", LogIn().AS_DataRequest("SinRegistros", DBNull.Value));
+        }
+    }
+}
