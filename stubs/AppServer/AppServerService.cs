@@ -58,7 +58,7 @@ namespace AppServerStandIn
 
         public int ProgramLogin(object[] pDataIN, out object[] pDataOUT, out string pStError)
         {
-            if (pDataIN != null && pDataIN.Length > 1 && Equals(Convert.ToString(pDataIN[1]), password))
+            if (pDataIN != null && pDataIN.Length > 1 && Convert.ToString(pDataIN[1]) == password)
             {
                 user = Convert.ToString(pDataIN[0]);
                 pDataOUT = new object[] { user };
