@@ -58,11 +58,12 @@ namespace AppServerProxy.Tests
             return bridge;
         }
 
-        private static object Records(ComAppServerBridge bridge, string provider, object parameters, string commandText = "SELECT")
+        private static object Records(ComAppServerBridge bridge, string provider)
         {
             int recsOut;
+            object parameters = DBNull.Value;
             object owner = null;
-            return bridge.AS_GetRecords(provider, -1, out recsOut, 0, commandText, ref parameters, ref owner);
+            return bridge.AS_GetRecords(provider, -1, out recsOut, 0, "SELECT", ref parameters, ref owner);
         }
 
         [Fact]
@@ -106,7 +107,7 @@ namespace AppServerProxy.Tests
             Assert.Equal(DBNull.Value, bridge.AS_ApplyUpdates("Escrituras", "d1", 0, out errors, ref owner));
             object parameters = "p";
             bridge.AS_Execute("Escrituras", "UPDATE t", ref parameters, ref owner);
-            Assert.Equal("d1\nUPDATE t", Records(bridge, "Escrituras", DBNull.Value));
+            Assert.Equal("d1\nUPDATE t", Records(bridge, "Escrituras"));
         }
 
         [Fact]
@@ -133,11 +134,11 @@ namespace AppServerProxy.Tests
             Assert.Equal("ACME", ((object[])dataOut)[1]);
 
             bridge.ActualizarSalidas("PRG1");
-            Assert.Contains("PRG1", (string)Records(bridge, "Salidas", DBNull.Value));
+            Assert.Contains("PRG1", (string)Records(bridge, "Salidas"));
             bridge.BuscarPathProgramaArreglo(new object[] { "PRG1" }, "", "A", "ana", out dataOut);
             Assert.Equal(new object[] { Path.Combine(Environment.CurrentDirectory, "PRG1") }, dataOut);
             Assert.Equal(2, bridge.GenerarRMT(new object[] { "r1", "r2" }));
-            Assert.Equal("r1\nr2", Records(bridge, "RMT", DBNull.Value));
+            Assert.Equal("r1\nr2", Records(bridge, "RMT"));
         }
 
         [Fact]
@@ -159,7 +160,7 @@ namespace AppServerProxy.Tests
             ComAppServerBridge other = LogIn();
             server.Restart(ServerFixture.Password);
 
-            Assert.Equal("", Records(retrying, "SinRegistros", DBNull.Value));
+            Assert.Equal("", Records(retrying, "SinRegistros"));
             object dataOut;
             COMException e = Assert.Throws<COMException>(() => other.Generic(new object[0], out dataOut));
             Assert.StartsWith("System.", e.Message);
@@ -173,7 +174,7 @@ namespace AppServerProxy.Tests
             server.Restart("nueva");
             try
             {
-                COMException e = Assert.Throws<COMException>(() => Records(bridge, "SinRegistros", DBNull.Value));
+                COMException e = Assert.Throws<COMException>(() => Records(bridge, "SinRegistros"));
                 Assert.Contains("rechazado", e.Message);
             }
             finally
