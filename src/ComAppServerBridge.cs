@@ -65,29 +65,19 @@ namespace AppServerProxy
             {
                 throw new COMException(e.Message);
             }
-            catch (System.ServiceModel.CommunicationException)
+            catch (System.ServiceModel.CommunicationException e)
             {
-                // A dropped channel or a timeout is retried exactly once after reconnecting and
-                // logging in again; an exception from the retry is not caught here and reaches the
-                // COM caller as it is.
+                // A dropped channel or a timeout reconnects and logs in again, but the delta is not
+                // sent a second time, as the first call may have reached the server before the
+                // channel dropped; the caller is told with the inactivity message.
                 InicializaServer();
-                Object Resultado2;
-                // The delta is sent a second time on retry; if the first call reached the server
-                // before the channel dropped, the updates may be applied twice.
-                Resultado2 = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (Resultado2 == null)
-                { return (DBNull.Value); }
-                return Resultado2;
+                throw new COMException(e.GetType().FullName + Message);
 
             }
-            catch (System.TimeoutException)
+            catch (System.TimeoutException e)
             {
                             InicializaServer();
-                            Object Resultado3;
-                Resultado3 = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (Resultado3 == null)
-                { return (DBNull.Value); }
-                return Resultado3;
+                throw new COMException(e.GetType().FullName + Message);
             }
             catch (Exception e)
             {
@@ -313,8 +303,9 @@ namespace AppServerProxy
         {
             this.g_valueA = valueA;
             this.g_valueB = valueB;
-            // Creates a new channel on every call; the one it replaces is never closed or aborted
-            // here.
+            // Creates a new channel on every call; the one it replaces is aborted.
+            if (com != null)
+            { ((System.ServiceModel.IClientChannel)com).Abort(); }
             com = new KactusDiscovery.ServiceWrapper<AppServerProxy.ServiceReference.IAppServerService>(valueA, valueB).Channel;
         }
         /// <summary>
@@ -396,18 +387,17 @@ namespace AppServerProxy
             }
             catch (System.ServiceModel.CommunicationException e)
             {
-                // Channel and timeout errors return 0 instead of throwing. InicializaServer treats
-                // only 1 as failure, so a login that could not reach the server lets the retry go
-                // ahead on the new channel.
+                // Channel and timeout errors return 1 with the error text instead of throwing, so
+                // InicializaServer raises them and the retry does not run.
                 p_data_out = 0;
                 p_txtError = e.Message;
-                return 0;
+                return 1;
             }
             catch (System.TimeoutException e)
             {
                 p_data_out = 0;
                 p_txtError = e.Message;
-                return 0;
+                return 1;
             }
             catch (Exception e)
             {
@@ -643,27 +633,17 @@ namespace AppServerProxy
             {
                 throw new COMException(e.Message);
             }
-            catch (System.ServiceModel.CommunicationException)
+            catch (System.ServiceModel.CommunicationException e)
             {
-                // SQL execution is retried once after reconnecting, as in AS_ApplyUpdates; a
-                // statement that already ran before the drop runs again.
+                // As in AS_ApplyUpdates, a drop reconnects and logs in again but does not run the
+                // statement a second time, as it may already have run before the drop.
                 InicializaServer();
-                // The input is cast again because the variable from the try block is out of scope
-                // in the handler.
-                Object[] pData_IN = (Object[])pDataIN;
-                Object[] pData_OUT;
-                int Resultado2 = com.EjecutarSQL(pData_IN, out pData_OUT, out pStError);
-                pDataOUT = pData_OUT;
-                return Resultado2;
+                throw new COMException(e.GetType().FullName + "  " + Message);
             }
-            catch (System.TimeoutException)
+            catch (System.TimeoutException e)
             {
                 InicializaServer();
-                Object[] pData_IN = (Object[])pDataIN;
-                Object[] pData_OUT;
-                int Resultado3 = com.EjecutarSQL(pData_IN, out pData_OUT, out pStError);
-                pDataOUT = pData_OUT;
-                return Resultado3;
+                throw new COMException(e.GetType().FullName + "  " + Message);
             }
             catch (Exception e)
             {

@@ -2,7 +2,11 @@ using System;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.ServiceModel;
+using System.ServiceModel.Channels;
+using System.ServiceModel.Description;
+using System.ServiceModel.Dispatcher;
 using AppServerProxy;
+using AppServerProxy.ServiceReference;
 using AppServerStandIn;
 using Xunit;
 
@@ -15,7 +19,9 @@ namespace AppServerProxy.Tests
     {
         public const string Address = "net.tcp://localhost:8734/AppServer";
         public const string Password = "clave";
+        public const string LosingAddress = "net.tcp://localhost:8735/AppServer";
         public ServiceHost Host = AppServerService.Open(Address, Password);
+        public ServiceHost LosingHost = LoseWriteAnswers.Open(LosingAddress);
 
         /// <summary>
         /// Closes the host, dropping every session, and opens it again with the password.
@@ -29,7 +35,46 @@ namespace AppServerProxy.Tests
         public void Dispose()
         {
             Host.Close();
+            LosingHost.Abort();
         }
+    }
+
+    /// <summary>
+    /// Hosts the stand-in so that it carries out AS_ApplyUpdates and EjecutarSQL but drops the
+    /// session instead of answering them, as when a channel drops after the server did the work.
+    /// </summary>
+    public class LoseWriteAnswers : IEndpointBehavior, IDispatchMessageInspector
+    {
+        public static ServiceHost Open(string address)
+        {
+            ServiceHost host = new ServiceHost(typeof(AppServerService));
+            host.AddServiceEndpoint(typeof(IAppServerService), new NetTcpBinding(SecurityMode.None), address)
+                .Behaviors.Add(new LoseWriteAnswers());
+            host.Open();
+            return host;
+        }
+
+        public object AfterReceiveRequest(ref Message request, IClientChannel channel, InstanceContext instanceContext)
+        {
+            // Mono hands no channel to the inspector; the operation's context holds it.
+            string action = request.Headers.Action;
+            return action.EndsWith("/AS_ApplyUpdates") || action.EndsWith("/EjecutarSQL") ? OperationContext.Current.Channel : null;
+        }
+
+        public void BeforeSendReply(ref Message reply, object correlationState)
+        {
+            if (correlationState != null)
+            { ((ICommunicationObject)correlationState).Abort(); }
+        }
+
+        public void ApplyDispatchBehavior(ServiceEndpoint endpoint, EndpointDispatcher endpointDispatcher)
+        {
+            endpointDispatcher.DispatchRuntime.MessageInspectors.Add(this);
+        }
+
+        public void AddBindingParameters(ServiceEndpoint endpoint, BindingParameterCollection bindingParameters) { }
+        public void ApplyClientBehavior(ServiceEndpoint endpoint, ClientRuntime clientRuntime) { }
+        public void Validate(ServiceEndpoint endpoint) { }
     }
 
     public class ComAppServerBridgeTests : IClassFixture<ServerFixture>
@@ -42,16 +87,16 @@ namespace AppServerProxy.Tests
             this.server = server;
         }
 
-        private static ComAppServerBridge Connect()
+        private static ComAppServerBridge Connect(string address = ServerFixture.Address)
         {
             ComAppServerBridge bridge = new ComAppServerBridge();
-            bridge.Set_Appserver("NetTcpBinding_IAppServerService", ServerFixture.Address);
+            bridge.Set_Appserver("NetTcpBinding_IAppServerService", address);
             return bridge;
         }
 
-        private static ComAppServerBridge LogIn()
+        private static ComAppServerBridge LogIn(string address = ServerFixture.Address)
         {
-            ComAppServerBridge bridge = Connect();
+            ComAppServerBridge bridge = Connect(address);
             object dataOut;
             string error;
             Assert.Equal(0, bridge.ProgramLogin(new object[] { "ana", ServerFixture.Password }, out dataOut, out error));
@@ -108,6 +153,10 @@ namespace AppServerProxy.Tests
             object parameters = "p";
             bridge.AS_Execute("Escrituras", "UPDATE t", ref parameters, ref owner);
             Assert.Equal("d1\nUPDATE t", Records(bridge, "Escrituras"));
+
+            // A delta that the server applied before the channel dropped is not sent again.
+            Assert.Throws<COMException>(() => LogIn(ServerFixture.LosingAddress).AS_ApplyUpdates("Perdidas", "d2", 0, out errors, ref owner));
+            Assert.Equal("d2", Records(bridge, "Perdidas"));
         }
 
         [Fact]
@@ -151,6 +200,10 @@ namespace AppServerProxy.Tests
             Assert.Equal(new object[] { "p" }, dataOut);
             Assert.Equal(1, bridge.EjecutarSQL(new object[] { "" }, out dataOut, out error));
             Assert.Contains("vacía", error);
+
+            // A statement that the server ran before the channel dropped is not run again.
+            Assert.Throws<COMException>(() => LogIn(ServerFixture.LosingAddress).EjecutarSQL(new object[] { "DELETE FROM perdidas" }, out dataOut, out error));
+            Assert.Single(((string)Records(bridge, "SQL")).Split('\n'), "DELETE FROM perdidas");
         }
 
         [Fact]
