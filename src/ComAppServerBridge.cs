@@ -38,16 +38,16 @@ namespace AppServerProxy
         private String g_Txterror;
 
         /// <summary>
-        /// Documentación de la variable g_valueA:
+        /// Documentación de la variable g_endpointName:
         /// Varible que contiene el nombre de la configuración de EndPoint, cuando el canal se cae
         /// </summary>
-        private String g_valueA;
+        private String g_endpointName;
 
         /// <summary>
-        /// Documentación de la variable g_valueB:
+        /// Documentación de la variable g_url:
         /// Varible que contiene la URL del EndPoint, cuando el canal se cae
         /// </summary>
-        private String g_valueB;
+        private String g_url;
 
         public Object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
         {
@@ -297,16 +297,16 @@ namespace AppServerProxy
         /// Documentación del Metodo Set_AppServer
         /// Esta Función permite cargar el appServer en el cliente
         /// </summary>
-        /// <param name="valueA"></param>
-        /// <param name="valueB"></param>
-        public void Set_Appserver(String valueA, String valueB)
+        /// <param name="endpointName"></param>
+        /// <param name="url"></param>
+        public void Set_Appserver(String endpointName, String url)
         {
-            this.g_valueA = valueA;
-            this.g_valueB = valueB;
+            this.g_endpointName = endpointName;
+            this.g_url = url;
             // Creates a new channel on every call; the one it replaces is aborted.
             if (com != null)
             { ((System.ServiceModel.IClientChannel)com).Abort(); }
-            com = new KactusDiscovery.ServiceWrapper<AppServerProxy.ServiceReference.IAppServerService>(valueA, valueB).Channel;
+            com = new KactusDiscovery.ServiceWrapper<AppServerProxy.ServiceReference.IAppServerService>(endpointName, url).Channel;
         }
         /// <summary>
         /// Documentación del metodo InicializaServer:
@@ -319,7 +319,7 @@ namespace AppServerProxy
             // Reconnect rebuilds the channel from the endpoint name and URL stored by the last
             // Set_Appserver call, so Set_Appserver must have run before any retry path; with both
             // still null the wrapper is built from nulls.
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_endpointName, g_url);
             // The service contract requires a session, so a new channel carries no login; the
             // stored login data is replayed here. A result of 1 is treated as login failure and
             // raised with the server's error text, so the retry that follows never runs.

@@ -18,7 +18,7 @@ namespace AppServerProxy
 		/// Este metodo se encarga de realizar la cadena de conexion que 
 		/// Sera utilizada cuando se halla realizado el Login
 		/// </summary>
-		void  Set_Appserver(String valueA, String valueB);
+		void  Set_Appserver(String endpointName, String url);
 		/// <summary>
 		/// Documentación del método ProgramLogin: 
 		/// Este metodo se encarga de realizar el Login
