@@ -76,7 +76,7 @@ namespace AppServerProxy
             }
             catch (System.TimeoutException e)
             {
-                            InicializaServer();
+                InicializaServer();
                 throw new COMException(e.GetType().FullName + Message);
             }
             catch (Exception e)
@@ -125,18 +125,18 @@ namespace AppServerProxy
             catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
-                Object Resultado2;
-                Resultado2 = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref ParametrosConn, ref OwnerData);
+                Object Resultado;
+                Resultado = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref ParametrosConn, ref OwnerData);
                 Params = "";
-                return Resultado2;
+                return Resultado;
             }
             catch (System.TimeoutException)
             {
-                            InicializaServer();
-                            Object Resultado3;
-                Resultado3 = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref ParametrosConn, ref OwnerData);
+                InicializaServer();
+                Object Resultado;
+                Resultado = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref ParametrosConn, ref OwnerData);
                 Params = "";
-                return Resultado3;
+                return Resultado;
             }
             catch (Exception e)
             {
@@ -352,7 +352,7 @@ namespace AppServerProxy
                 }
                 else
                 {
-                    ((System.ServiceModel.ICommunicationObject)(System.ServiceModel.IClientChannel)com).Close();
+                    ((System.ServiceModel.IClientChannel)com).Close();
                 }
             }
         }
@@ -463,10 +463,7 @@ namespace AppServerProxy
         {
             try
             {
-
-                DateTime pdtdFecha = com.BuscarFechaServidor();
-
-                return pdtdFecha;
+                return com.BuscarFechaServidor();
             }
             catch (System.ServiceModel.FaultException e)
             {
@@ -561,8 +558,7 @@ namespace AppServerProxy
             try
             {
                 Object[] pArr_IN = (Object[])pDataIN;
-                Int32 pArr_OUT = com.GenerarRMT(pArr_IN);
-                return pArr_OUT;
+                return com.GenerarRMT(pArr_IN);
             }
             catch (System.ServiceModel.FaultException e)
             {
