@@ -332,7 +332,7 @@ namespace AppServerProxy
         }
 
         /// <summary>
-        /// Empty handler; nothing in the shown code attaches it to the channel.
+        /// Empty handler; nothing attaches it to the channel.
         /// </summary>
         private void OnChannelFaulted(object sender, EventArgs e)
         {
